@@ -165,7 +165,7 @@ namespace WAP
 
         internal void Register()
         {
-            //Windows Vista and Windows 7 :: Change the security access of the installation directory so that files can be written to it
+            //Windows Vista and Windows 7 :: Change the security access of the installation directory so that its files can be read and run
             try { SetInstallationDirectioryPermission(); }
             catch { }
             
@@ -208,7 +208,7 @@ namespace WAP
             DirectoryInfo appInfo = new DirectoryInfo(InstallationDirectory);
             DirectorySecurity dSecurity = appInfo.GetAccessControl();
             dSecurity.AddAccessRule(new FileSystemAccessRule("Everyone",
-                                                        FileSystemRights.FullControl,
+                                                        FileSystemRights.ReadAndExecute,
                                                         AccessControlType.Allow));
             appInfo.SetAccessControl(dSecurity);
 
