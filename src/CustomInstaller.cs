@@ -166,7 +166,7 @@ namespace WAP
         internal void Register()
         {
             //Windows Vista and Windows 7 :: Change the security access of the installation directory so that its files can be read and run
-            try { SetInstallationDirectioryPermission(); }
+            try { SetInstallationDirectoryPermission(); }
             catch { }
             
 
@@ -203,7 +203,7 @@ namespace WAP
 
         #region permission
 
-        private void SetInstallationDirectioryPermission()
+        private void SetInstallationDirectoryPermission()
         {
             DirectoryInfo appInfo = new DirectoryInfo(InstallationDirectory);
             DirectorySecurity dSecurity = appInfo.GetAccessControl();
