@@ -225,9 +225,9 @@ namespace WAP
                 String desktopPath = null;
                 try
                 {
-                    Object dsktpFolderName = "AllUsersDesktop";
+                    Object allUsersDesktopFolderName = "AllUsersDesktop";
                     WshShell wshShell = new WshShellClass();
-                    desktopPath = ((IWshShell3)wshShell).SpecialFolders.Item(ref dsktpFolderName).ToString();
+                    desktopPath = ((IWshShell3)wshShell).SpecialFolders.Item(ref allUsersDesktopFolderName).ToString();
                 }
                 catch { }
                 if (String.IsNullOrEmpty(desktopPath))
