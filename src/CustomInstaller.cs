@@ -227,7 +227,7 @@ namespace WAP
                 {
                     Object allUsersDesktopFolderName = "AllUsersDesktop";
                     WshShell wshShell = new WshShellClass();
-                    desktopPath = ((IWshShell3)wshShell).SpecialFolders.Item(ref allUsersDesktopFolderName).ToString();
+                    desktopPath = wshShell.SpecialFolders.Item(ref allUsersDesktopFolderName).ToString();
                 }
                 catch { }
                 if (String.IsNullOrEmpty(desktopPath))
@@ -257,7 +257,7 @@ namespace WAP
             {
                 Object allUsersDesktopFolderName = "AllUsersDesktop";
                 WshShell wshShell = new WshShellClass();
-                String commonDesktopPath = ((IWshShell3)wshShell).SpecialFolders.Item(ref allUsersDesktopFolderName).ToString();
+                String commonDesktopPath = wshShell.SpecialFolders.Item(ref allUsersDesktopFolderName).ToString();
                 DeleteShortcut(commonDesktopPath, ShortcutName);
             }
             catch
@@ -272,7 +272,7 @@ namespace WAP
             String shortcutFPath = System.IO.Path.Combine(folder, name + ".lnk");
             try{
                 WshShell wshShell = new WshShellClass();
-                IWshShortcut shortcut = (IWshShortcut)((IWshShell3)wshShell).CreateShortcut(shortcutFPath);
+                IWshShortcut shortcut = (IWshShortcut)wshShell.CreateShortcut(shortcutFPath);
 
                 shortcut.TargetPath = target;
                 shortcut.Description = description;
